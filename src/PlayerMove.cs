@@ -20,6 +20,7 @@ public class PlayerMove : MonoBehaviour
     void Update()
     {
         GetKeyboardMovement();
+        GetPositionFromMouse();
     }
 
     private void GetKeyboardMovement()
