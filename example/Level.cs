@@ -39,6 +39,7 @@ public static class Level
         canvas.transform.localPosition = new Vector3(0, 2, 0);
         canvas.transform.eulerAngles = new Vector3(90, 0, 0);
         Slider bar = Add<Slider>(Prefab("hp bar"), ("value", 100f));
+        bar.transform.localPosition = new Vector3(0, 1, 0);
         Make("fill", 0, 0, 0, bar.transform);
         Add<Image>(Make("status icon", 0, 0, 0, Make("status", 0, 0, 0, bar.transform).transform));
         Sprite[] status = Sprites("clear", "poisoned", "slowed", "poisoned and slowed");

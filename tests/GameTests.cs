@@ -73,11 +73,11 @@ public class GameTests
         EnemyScript dog = Find<EnemyScript>();
         SpriteRenderer icon = dog.transform.GetChild(0).GetComponent<SpriteRenderer>();
         var shown = new List<string> { null };
-        Vector3 last = dog.transform.position;
+        var trail = new List<Vector3> { dog.transform.position };
         for (int i = 0; i < 3600 && Object.FindObjectsOfType<EnemyScript>().Contains(dog); i++)
         {
-            last = dog.transform.position;
             Run(1);
+            trail.Add(dog.transform.position);
             if (icon.sprite?.name != shown.Last())
                 shown.Add(icon.sprite?.name);
         }
@@ -85,7 +85,12 @@ public class GameTests
         Assert.Null(shown[3]);
         Assert.NotEqual(shown[1], shown[2]);
         Assert.All(shown.Skip(1).Take(2), room => Assert.Contains(room, new[] { "kitchen", "bedroom", "bathroom" }));
-        Assert.True(Vector3.Distance(new Vector3(14, 0, -4), last) < 0.5f);
+        foreach (string room in shown.Skip(1).Take(2))
+        {
+            Transform walk = Object.FindObjectsOfType<SpriteRenderer>().First(r => r.sprite?.name == room).transform.parent;
+            Assert.All(new[] { walk.GetChild(0), walk.GetChild(1) }, point => Assert.Contains(trail, p => Vector3.Distance(p, point.position) < 0.3f));
+        }
+        Assert.True(Vector3.Distance(new Vector3(14, 0, -4), trail[^2]) < 0.5f);
         Assert.Equal(2, Find<GameManagerScript>().HPSlider.value);
     }
 
