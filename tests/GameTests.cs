@@ -46,14 +46,8 @@ public class GameTests
         return dog.GetComponent<Enemy_Health>();
     }
 
-    /// <summary>A trigger with the tag, touching whatever is at the point from the next frame on.</summary>
-    static GameObject Touch(Vector3 at, string tag)
-    {
-        var thing = new GameObject(tag) { tag = tag };
-        thing.AddComponent<BoxCollider>().isTrigger = true;
-        thing.transform.position = at;
-        return thing;
-    }
+    /// <summary>A copy of one of the level's prefabs at the point.</summary>
+    static GameObject Put(GameObject prefab, Vector3 at) => Object.Instantiate(prefab, at, Quaternion.identity);
 
     [Fact]
     public void J1_WavesSpawnADogAtTheSpawnPointAtOnceThenEveryEightSeconds()
@@ -267,10 +261,11 @@ public class GameTests
         Enemy_Health[] dogs = Enumerable.Range(0, 3).Select(type => Dog(type, -6 + 6 * type, 3)).ToArray();
         Run(1);
         var damage = new List<float>();
-        foreach (string tag in new[] { "gas", "teeth", "explosion" })
+        GameObject[] items = Resources.wep_objects;
+        foreach (GameObject prefab in new[] { items[0], items[2], items[1].GetComponent<litterbox_script>().explosion })
         {
             float[] before = dogs.Select(d => d.health).ToArray();
-            GameObject[] things = dogs.Select(d => Touch(d.transform.position, tag)).ToArray();
+            GameObject[] things = dogs.Select(d => Put(prefab, d.transform.position)).ToArray();
             Run(2);
             foreach (Enemy_Health dog in dogs)
                 dog.is_poisoned = false;
@@ -370,9 +365,10 @@ public class GameTests
         dog.slow_end_time = 1;
         Run(1);
         NavMeshAgent agent = dog.GetComponent<NavMeshAgent>();
-        Object.Destroy(Touch(dog.transform.position, "water"));
+        GameObject beam = Resources.wep_objects[3].GetComponent<water_gun_script>().water_beam_prefab;
+        Object.Destroy(Put(beam, dog.transform.position - new Vector3(0, 2, 0)));
         Run(2);
-        Touch(dog.transform.position, "water");
+        Put(beam, dog.transform.position - new Vector3(0, 2, 0));
         Run(1);
         Assert.Equal(4 * 0.4f * 0.4f, agent.speed, 3);
         Run(60);
