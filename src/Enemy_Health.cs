@@ -44,14 +44,13 @@ public class Enemy_Health : MonoBehaviour
 
         if (is_poisoned)
         {
-            // Poison damage is applied per frame, not per second, so total damage depends on frame
-            // rate; type 0 takes it twice.
-            HitEnemy(0.3f);
+            // Poison deals poison_damage for each 1/60 s, whatever the frame rate; type 0 takes it
+            // twice.
+            HitEnemy(poison_damage * Time.deltaTime * 60f);
             if (enemy_type == 0) {
-                HitEnemy(0.3f);
+                HitEnemy(poison_damage * Time.deltaTime * 60f);
             }
-            // At 60 fps the default 10 second poison deals about 0.3 x 600 = 180 damage, or 360
-            // for type 0.
+            // The default 10 second poison deals about 0.3 x 600 = 180 damage, or 360 for type 0.
             poison_timer += Time.deltaTime;
             if (poison_timer >= poison_end_time)
             {
@@ -61,10 +60,10 @@ public class Enemy_Health : MonoBehaviour
             }
         }
 
-        // Being slowed also deals a small per-frame damage of 0.04.
+        // Being slowed also deals a small damage of 0.04 for each 1/60 s.
         if (is_slowed)
         {
-            HitEnemy(0.04f);
+            HitEnemy(0.04f * Time.deltaTime * 60f);
             slow_timer += Time.deltaTime;
             if (slow_timer >= slow_end_time)
             {

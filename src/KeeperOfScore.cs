@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Kept across scene loads as a single instance; any extra copies destroy themselves in Start.
+/// Kept across scene loads as a single instance; any extra copies destroy themselves in Awake,
+/// before any Start can find them.
 /// </summary>
 public class KeeperOfScore : MonoBehaviour
 {
@@ -10,8 +11,8 @@ public class KeeperOfScore : MonoBehaviour
     private int  score;
     public Text scoreText;
 
-    // Start is called before the first frame update
-   void Start()
+    // Awake is called before any Start
+   void Awake()
     {
         if (FindObjectsOfType<KeeperOfScore>().Length > 1 )
         {

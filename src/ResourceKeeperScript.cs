@@ -71,7 +71,7 @@ public class ResourceKeeperScript : MonoBehaviour
 
     private void MoveIndicator()
     {
-        selector_indicator.transform.position = GetRoundedWordMousePosition(-1f);
+        selector_indicator.transform.position = GetRoundedWordMousePosition(0.5f);
     }
 
     public Vector3 GetRoundedWordMousePosition(float y)
@@ -86,7 +86,7 @@ public class ResourceKeeperScript : MonoBehaviour
             plane.Raycast(ray,out distanceToFloorPlane);
             Vector3 rayPoint = ray.GetPoint(distanceToFloorPlane);
             rayPoint.x = Mathf.Round(rayPoint.x);
-            rayPoint.y = 0.5f;
+            rayPoint.y = y;
             rayPoint.z = Mathf.Round(rayPoint.z);
             return rayPoint;
             

@@ -61,10 +61,10 @@ public class UI_scirpt : MonoBehaviour
         float offset = 32f + 16f;
         foreach(GameObject connected_object in ui_imgs[wep_id])
         {
-            // Icons left over from the last draw are destroyed first; the list itself is not
-            // cleared, so it keeps references to destroyed objects.
+            // Icons left over from the last draw are destroyed first.
             Destroy(connected_object);
         }
+        ui_imgs[wep_id].Clear();
         nr_of_assets = resourse_manager.GetComponent<ResourceKeeperScript>().inventory[wep_id];
         for(int i =0; i < nr_of_assets;i++)
         {

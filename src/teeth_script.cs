@@ -44,8 +44,8 @@ public class teeth_script : MonoBehaviour
         } 
         else
         {
-            // Moves a fixed distance per frame, so its speed depends on frame rate.
-            gameObject.transform.Translate(new Vector3(0f,0f,speed * 0.01f));
+            // Moves speed x 0.01 for each 1/60 s, whatever the frame rate.
+            gameObject.transform.Translate(new Vector3(0f,0f,speed * 0.01f * Time.deltaTime * 60f));
             existance_timer += Time.deltaTime;
             if (existance_timer >= existace_limit)
             {

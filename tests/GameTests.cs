@@ -13,6 +13,7 @@ using Xunit;
 public class GameTests
 {
     Vector3 mouse = new Vector3(960, 540, 0);
+    float step = 1 / 60f;
 
     public GameTests()
     {
@@ -23,7 +24,7 @@ public class GameTests
     void Run(int frames, params KeyCode[] held)
     {
         for (int i = 0; i < frames; i++)
-            Engine.Frame(1 / 60f, mouse, held);
+            Engine.Frame(step, mouse, held);
     }
 
     void Aim(float x, float z) => mouse = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
@@ -214,6 +215,7 @@ public class GameTests
         UI_scirpt ui = Find<UI_scirpt>();
         float[] socks = Object.FindObjectsOfType<Image>().Where(i => i.gameObject.name == "sock icon").Select(i => i.transform.position.x).OrderBy(x => x).ToArray();
         Assert.Equal(new[] { -900f, -852f, -804f }, socks);
+        Assert.Equal(3, ((List<GameObject>[])typeof(UI_scirpt).GetField("ui_imgs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui))[0].Count);
         Assert.Equal(1000, ui.water_slider.value);
         Assert.Equal("litter box icon", ui.selected_wep_indicator.name);
         Near(new Vector3(-900, -480, 0), ui.selected_wep_indicator.transform.localPosition);
@@ -252,6 +254,10 @@ public class GameTests
         float health = dog.health;
         Run(10);
         Assert.Equal(health, dog.health);
+        step = 1 / 30f;
+        dog.ApplyPoison();
+        Run(30);
+        Assert.Equal(health - 18, dog.health, 2);
     }
 
     [Fact]
@@ -331,6 +337,10 @@ public class GameTests
         Assert.Equal(270, teeth.eulerAngles.y, 1);
         Run(185);
         Assert.Null(Find<teeth_script>());
+        step = 1 / 30f;
+        Run(1, KeyCode.Mouse0);
+        Run(31);
+        Near(new Vector3(7.8f, 1, 0), Find<teeth_script>().transform.position);
     }
 
     [Fact]

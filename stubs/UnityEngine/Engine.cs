@@ -70,11 +70,21 @@ namespace UnityEngine
                 Mark(child.gameObject);
         }
 
-        /// <summary>Start goes to behaviours that have not started, the others to those that have.</summary>
+        /// <summary>
+        /// Start goes to behaviours that have not started, the others to those that have; Awake goes
+        /// to all of the new ones before any of them starts.
+        /// </summary>
         static void Call(string method)
         {
-            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
-                if (b.gameObject.activeInHierarchy && b.started == (method != "Start"))
+            MonoBehaviour[] due = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started == (method != "Start")).ToArray();
+            if (method == "Start")
+                foreach (MonoBehaviour b in due.Where(b => !b.awake))
+                {
+                    b.awake = true;
+                    Send(b, "Awake");
+                }
+            foreach (MonoBehaviour b in due)
+                if (b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Send(b, method);

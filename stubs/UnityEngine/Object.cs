@@ -123,6 +123,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
-        internal bool started;
+        internal bool awake, started;
     }
 }
