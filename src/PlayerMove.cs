@@ -27,15 +27,13 @@ public class PlayerMove : MonoBehaviour
     {
         // The movement flag is set first and then cleared when no key is held.
         anim.SetBool("mo", true);
-        // GetXAxis reads D and A, and GetZAxis reads W and S; the variable names are swapped
-        // relative to what they hold.
-        float verticalInput = GetXAxis();
-        float horizontalInput = GetZAxis();
+        float horizontalInput = GetXAxis();
+        float verticalInput = GetZAxis();
         if (verticalInput == 0 && horizontalInput == 0){
             anim.SetBool("mo", false);
         }
         // Each axis is clamped separately, so diagonal movement is faster than straight movement.
-        Vector3 totalMovement = new Vector3(Mathf.Clamp(verticalInput, -maxSpeed, maxSpeed), 0f, Mathf.Clamp(horizontalInput, -maxSpeed, maxSpeed));
+        Vector3 totalMovement = new Vector3(Mathf.Clamp(horizontalInput, -maxSpeed, maxSpeed), 0f, Mathf.Clamp(verticalInput, -maxSpeed, maxSpeed));
 
 
         myNavMeshAgent.Move(totalMovement * Time.deltaTime);
@@ -45,8 +43,8 @@ public class PlayerMove : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.W))
         {
-            // The facing follows the last axis read, so for diagonals the D and A facing overrides
-            // W and S.
+            // The facing follows the last axis read, so for diagonals the W and S facing overrides
+            // D and A.
             transform.eulerAngles = new Vector3(0f, 180f, 0f);
             return moveSpeed;
         } else if (Input.GetKey(KeyCode.S))
