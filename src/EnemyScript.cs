@@ -23,7 +23,7 @@ public class EnemyScript : MonoBehaviour
     private bool bye;
     private bool taunted;
     private float tauntTimer = 5;
-    private float timeSinceTaunt;
+    private float tauntStartTime;
     private GameManagerScript theGameManager;
     public NavMeshAgent myNavMeshAgent;
     private GameObject destBar;
@@ -46,7 +46,7 @@ public class EnemyScript : MonoBehaviour
         // While taunted all other logic pauses, including room admiration progress.
         if (taunted)
         {
-            if (Time.time - timeSinceTaunt >= tauntTimer)
+            if (Time.time - tauntStartTime >= tauntTimer)
             {
                 Untaunt();
             }
@@ -77,7 +77,7 @@ public class EnemyScript : MonoBehaviour
     public void GetTaunted(Vector3 litterBoxPos)
     {
         taunted = true;
-        timeSinceTaunt = Time.time;
+        tauntStartTime = Time.time;
         myNavMeshAgent.destination = litterBoxPos;
     }
 
